@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to TreasureController; the separate type only tells coins apart.
+/// </summary>
+public class CoinController : TreasureController {
+}
