@@ -208,13 +208,13 @@ public class LevelBuilder3 : MonoBehaviour
     {
         this.Level = (int)BufferManager.GetVar(BufferManager.Vars.CurrentLevel);
         LvlData lvlData = JsonLvl.ReadLevel(this.Level, false);
-        this.StartGeneratePos = new Vector2(lvlData.startPosX, lvlData.startPosY);
-        this.Offset = lvlData.offset;
+        this.StartGeneratePos = new Vector2((float)lvlData.startPosX, (float)lvlData.startPosY);
+        this.Offset = (float)lvlData.offset;
         this.SizeField = lvlData.sixeField;
         // ImagesLvl needs an entry for every ImageLvl value, including Other, which is assigned
         // and then hidden.
         this.GC.VisibleImageLvl.sprite = this.GC.ImagesLvl[(int)lvlData.ImageLvl];
-        if (lvlData.ImageLvl == ImageLvl.Other)
+        if (lvlData.ImageLvl == ImageForLvl.Other)
         {
             this.GC.VisibleImageLvl.enabled = false;
         }
