@@ -140,6 +140,11 @@ namespace DG.Tweening
             return ColorTo(target, duration, () => target.color, c => target.color = c, a => endValue);
         }
 
+        public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
+        {
+            return ColorTo(target, duration, () => target.color, c => target.color = c, a => endValue);
+        }
+
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
             return ColorTo(target, duration, () => target.color, c => target.color = c, a => WithAlpha(a, endValue));

@@ -154,7 +154,10 @@ namespace DG.Tweening
         internal static readonly List<Tween> tweens = new List<Tween>();
         private static TweenDriver driver;
 
-        static DOTween() { Simulation.OnReset += () => tweens.Clear(); }
+        static DOTween()
+        {
+            Simulation.OnReset += () => { foreach (var t in tweens) t.active = false; tweens.Clear(); };
+        }
 
         public static DOTweenSettings Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
         {

@@ -13,10 +13,9 @@ namespace UnityEngine
         public string LastTrigger { get; private set; }
         public string CurrentState { get; private set; }
 
-        // Event table shared with clones, as a controller asset is (an Object reference is copied as is).
-        sealed class Clips : Object { public readonly List<(string key, float seconds, Action<Animator> action)> events = new(); }
-        [SerializeField] Clips m_Clips;
-        readonly List<(float left, Action<Animator> action)> pending = new();
+        // The host's events, copied to clones as a controller's clips would be; the running timers are not.
+        readonly List<(string key, float seconds, Action<Animator> action)> events = new();
+        [NonSerialized] readonly List<(float left, Action<Animator> action)> pending = new();
 
         public void SetTrigger(string name) { LastTrigger = name; Schedule(name); }
 
@@ -31,12 +30,11 @@ namespace UnityEngine
             AddEvent(triggerOrState, seconds, a => a.gameObject.SendMessage(message));
 
         public void AddEvent(string triggerOrState, float seconds, Action<Animator> action) =>
-            (m_Clips ??= new Clips()).events.Add((triggerOrState, seconds, action));
+            events.Add((triggerOrState, seconds, action));
 
         void Schedule(string key)
         {
-            if (m_Clips is null) return;
-            foreach (var e in m_Clips.events)
+            foreach (var e in events)
                 if (e.key == key) pending.Add((e.seconds, e.action));
         }
 
@@ -105,7 +103,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         [SerializeField] Mesh m_Mesh;
-        Mesh own;
+        [NonSerialized] Mesh own;
         // The first read gives this filter its own copy of a mesh shared with clones.
         public Mesh mesh
         {

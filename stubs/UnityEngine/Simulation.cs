@@ -25,6 +25,8 @@ namespace UnityEngine
         public static event Action OnReset;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
+        /// <summary>The live objects that have no parent, in creation order.</summary>
+        public static IEnumerable<GameObject> Roots { get { return objects.Where(g => g && g.transform.parent == null); } }
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();

@@ -15,7 +15,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // Listeners are runtime only: a clone gets a fresh event (the backing fields below are not serialized).
+    // Instantiate copies the listeners, retargeted at the clones, as Unity copies an editor-wired event.
     public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
