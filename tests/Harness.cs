@@ -14,7 +14,7 @@ public abstract class GameTest : IDisposable
 
     protected GameTest(bool boot = true)
     {
-        Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "dig-game-tests"));
+        Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "dig-game-tests-" + Environment.ProcessId));
         Simulation.Reset();
         PlayerPrefs.DeleteAll();
         Console.SetOut(output);
