@@ -56,7 +56,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
         internal bool keptOnLoad;
-        internal bool wasActive;
         public string tag = "Untagged";
         public int layer;
 

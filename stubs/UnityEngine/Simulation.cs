@@ -386,7 +386,7 @@ namespace UnityEngine
         {
             for (var t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !f.IsLiteral && (all || IsEngine(t) || ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly)))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsLiteral && (all || IsEngine(t) || ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly)))
                         yield return f;
         }
 
@@ -430,7 +430,7 @@ namespace UnityEngine
                 return nd;
             }
             if (!IsOwn(t)) return engine || t.IsValueType ? v : Skip;
-            if (!(t.IsValueType || t.IsSerializable || IsEngine(t) || top)) return engine ? v : Skip;
+            if (!(t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false) || IsEngine(t) || top)) return engine ? v : Skip;
             object copy = t.IsValueType ? RuntimeHelpers.GetUninitializedObject(t) : CreateInstance(t);
             foreach (var f in SerializedFields(t, IsEngine(t) || t.IsValueType || top))
             {
@@ -456,7 +456,7 @@ namespace UnityEngine
                 var t = f.FieldType;
                 if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
-                else if (t.IsClass && t.IsSerializable && IsOwn(t) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string))
+                else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && IsOwn(t) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string))
                     f.SetValue(c, CreateInstance(t));
             }
         }
