@@ -12,6 +12,7 @@ public static partial class Scenes
         peppa.gameObject.Add<PeppaMainMenu>(p => p.Animator = peppa);
         var canvas = Kit.Ui("Canvas");
         canvas.Add<Canvas>();
+        Banner(canvas);
         var play = Kit.Btn("Play", canvas, null, 0, -300);
         play.onClick.AddListener(play.gameObject.Add<MainMenuPlayButton>().Click);
     }
