@@ -8,5 +8,9 @@ public static partial class Scenes
     {
         SceneManager.RegisterScene("Boot", Boot);
         SceneManager.RegisterScene("MainMenu", MainMenu);
+        SceneManager.RegisterScene("StartAnimCut", StartAnimCut);
+        SceneManager.RegisterScene("PirateSwamp", PirateSwamp);
+        SceneManager.RegisterScene("GameOver", GameOver);
+        SceneManager.RegisterScene("Shop", Shop);
     }
 }
