@@ -72,12 +72,12 @@ namespace FenveFen
             AnalyticsManager.LogEvent(AnalyticsEvents.LogScreen, sceneName);
 
             AsyncOperation operation = SceneManager.LoadSceneAsync(sceneName, mode);
+            // Loading ends at 0.9, before the scene activates; reported as 1 there, while the old scene still shows it.
             while (!operation.isDone)
             {
-                SetProgress(operation.progress);
+                SetProgress(operation.progress / 0.9f);
                 yield return null;
             }
-            SetProgress(1);
         }
 
         void SetProgress(float progress)
