@@ -12,5 +12,6 @@ public static partial class Scenes
         SceneManager.RegisterScene("PirateSwamp", PirateSwamp);
         SceneManager.RegisterScene("GameOver", GameOver);
         SceneManager.RegisterScene("Shop", Shop);
+        SceneManager.RegisterScene("Map", Map);
     }
 }
