@@ -158,6 +158,11 @@ public static class Host
             var prop = owner.GetProperty(chain[i], flags);
             var field = owner.GetField(chain[i], flags);
             if (prop == null && field == null) throw new Exception("no member " + chain[i] + " in " + owner.Name);
+            if (last && args.Count > 1)
+            {
+                var value = Parse(args[1], prop != null ? prop.PropertyType : field.FieldType);
+                if (prop != null) prop.SetValue(target, value); else field.SetValue(target, value);
+            }
             target = prop != null ? prop.GetValue(target) : field.GetValue(target);
             if (last) Console.WriteLine("=> " + Format(target));
             else if (target == null) throw new Exception(chain[i] + " is null");
