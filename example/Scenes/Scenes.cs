@@ -13,5 +13,6 @@ public static partial class Scenes
         SceneManager.RegisterScene("GameOver", GameOver);
         SceneManager.RegisterScene("Shop", Shop);
         SceneManager.RegisterScene("Map", Map);
+        SceneManager.RegisterScene("LevelEditor", LevelEditor);
     }
 }
