@@ -43,8 +43,10 @@ public static partial class Scenes
         stone.SpriteStone = Kit.Obj("Sprite", stone.gameObject).Add<SpriteRenderer>();
         stone.Dust = Kit.Obj("Dust", stone.gameObject).Add<ParticleSystem>(p => p.loop = false);
         gc.PrefabStone = new[] { null, stone.gameObject };
-        gc.PrefabsInterfere = new[] { Kit.Skeleton("Crab", prefabs).gameObject.Add<Crabs>().gameObject,
-            Kit.Skeleton("Tortoise", prefabs).gameObject.Add<Tortoise>().gameObject };
+        var crab = Kit.Skeleton("Crab", prefabs);
+        var tortoise = Kit.Skeleton("Tortoise", prefabs);
+        gc.PrefabsInterfere = new[] { crab.gameObject.Add<Crabs>(c => c.Animator = crab).gameObject,
+            tortoise.gameObject.Add<Tortoise>(t => t.Animator = tortoise).gameObject };
         gc.BigBoard = Kit.Obj("BigBoard", prefabs).Add<BigBoard>().gameObject;
 
         var ball = Kit.Obj("Cannonball", prefabs).Add<Cannonball>(b => b.Angle = 45);
