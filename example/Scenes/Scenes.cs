@@ -14,5 +14,6 @@ public static partial class Scenes
         SceneManager.RegisterScene("Shop", Shop);
         SceneManager.RegisterScene("Map", Map);
         SceneManager.RegisterScene("LevelEditor", LevelEditor);
+        SceneManager.RegisterScene("Game3", Game3);
     }
 }
