@@ -90,7 +90,7 @@ public class LevelBuilder2 : MonoBehaviour
                     // A linear search for each neighbour, so each wave costs about the board size
                     // times 8.
                     var it = board.Find(x => x.Index == item.Index + ind);
-                    if (it != null && !passed.Contains(it) && !newNextWave.Contains(it))
+                    if (it != null && !passed.Contains(it) && !nextWave.Contains(it) && !newNextWave.Contains(it))
                     {
                         countNeighborsThatNotPassed++;
                         newNextWave.Add(it);
