@@ -78,14 +78,14 @@ public static partial class Scenes
 
         GameObject Walker(string name, System.Action<Spine.Unity.SkeletonAnimation> add)
         {
-            var s = Kit.Skeleton(name, p);
+            var s = Kit.Skeleton(name, p, 9, -3);
             s.tag = "DisturbPerson";
             s.gameObject.Add<BoxCollider2D>(c => { c.size = new Vector2(0.6f, 0.6f); c.isTrigger = true; });
             add(s);
             return s.gameObject;
         }
         gc.PrefabsInterfere = new[] {
-            Walker("Crab", s => s.gameObject.Add<Crabs>(c => { c.Animator = s; c.MaxPosX = 3; c.MaxPosY = 2; })),
+            Walker("Crab", s => s.gameObject.Add<Crabs>(c => { c.Animator = s; c.StartPos = new Vector2(9, -3); c.MaxPosX = 3; c.MaxPosY = 2; })),
             Walker("Tortoise", s => s.gameObject.Add<Tortoise>(t => { t.Animator = s; t.MaxPosY = 2; t.StartLocalPosX = 9; })) };
         gc.BigBoard = Kit.Obj("BigBoard", p).Add<BigBoard>().gameObject;
 
