@@ -15,5 +15,6 @@ public static partial class Scenes
         SceneManager.RegisterScene("Map", Map);
         SceneManager.RegisterScene("LevelEditor", LevelEditor);
         SceneManager.RegisterScene("Game3", Game3);
+        SceneManager.RegisterScene("Game2", Game2);
     }
 }
