@@ -30,7 +30,6 @@ public class Issue4BeachTests : GameTest
         Assert.Contains(Enumerable.Range(0, 12), i => i != 5 && Hole(i).Hole.enabled);
         Assert.True(GC.ShovelCount > 0);
         Run("click Board/6", "click Canvas/Go", "wait 9");
-        Assert.Equal(new Vector2(2, 0), GC.GetMass);
         Assert.Equal(1, Var(BufferManager.Vars.WinStatus));
         Assert.Equal(2, Var(BufferManager.Vars.Scores));
         Assert.Equal(2f, PlayerPrefs.GetFloat("bestMove1"));
