@@ -8,7 +8,7 @@ public class BigBoard: MonoBehaviour
 
     void Start()
     {
-        GameController2.instance.Peppa.SayHP16();
+        GameController.instance.Peppa.SayHP16();
         // The board stays at its scene position for TimeClose seconds before the first lift.
         Invoke("Uncover", TimeClose);
     }

@@ -114,6 +114,7 @@ public class GameController : MonoBehaviour {
             int score = moves;
             BufferManager.SetVar(BufferManager.Vars.Scores, score);
             BufferManager.SetVar(BufferManager.Vars.Coins, digCoin);
+            BufferManager.SetVar(BufferManager.Vars.WinStatus, 1);
             // GetFloat returns 0 for a level with no record, so 0 means "no best yet" and any
             // score replaces it.
             var value = PlayerPrefs.GetFloat("bestMove" + (int)BufferManager.GetVar(BufferManager.Vars.CurrentLevel));

@@ -8,5 +8,6 @@ public static partial class Scenes
     {
         SceneManager.RegisterScene("Boot", Boot);
         SceneManager.RegisterScene("MainMenu", MainMenu);
+        SceneManager.RegisterScene("Game", Game);
     }
 }
