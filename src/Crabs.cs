@@ -129,7 +129,7 @@ public class Crabs : MonoBehaviour, InterferePerson
         // The hint plays only while hintsInterfere is unset (0).
         if (PlayerPrefs.GetInt("hintsInterfere") == 0)
         {
-            GameController2.instance.Peppa.SayHP15();
+            (GameController2.instance ? GameController2.instance.Peppa : GameController.instance.Peppa).SayHP15();
         }
     }
 

@@ -39,7 +39,7 @@ public class Tortoise : MonoBehaviour, InterferePerson {
 	{
 		if(PlayerPrefs.GetInt("hintsInterfere") == 0)
 		{
-			GameController2.instance.Peppa.SayHP15();
+			(GameController2.instance ? GameController2.instance.Peppa : GameController.instance.Peppa).SayHP15();
 		}
 	}
 	void OnTriggerEnter2D(Collider2D other) 
