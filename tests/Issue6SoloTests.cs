@@ -53,6 +53,7 @@ public class Issue6SoloTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("openLvl"));
         Assert.Equal(2f, PlayerPrefs.GetFloat("bestMove1"));
         Assert.Contains("LogScreen(GameOver)", Output);
+        Assert.DoesNotContain("Exception", Output);
     }
 
     [Fact]

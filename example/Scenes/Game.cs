@@ -4,7 +4,8 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>The solo game (GameController): a world-space board of holes, Dji, the parrot, the counters,
-    /// Go, the diamond shovel dialog, and the treasure, stone, interferer and big board prefabs.</summary>
+    /// Go, the diamond shovel dialog, and the treasure, stone, interferer and big board prefabs (those the
+    /// builder parents to the board keep their world scale, so they carry the canvas's 0.01).</summary>
     public static void Game()
     {
         Kit.MainCamera();
