@@ -16,5 +16,6 @@ public static partial class Scenes
         SceneManager.RegisterScene("LevelEditor", LevelEditor);
         SceneManager.RegisterScene("Game3", Game3);
         SceneManager.RegisterScene("Game2", Game2);
+        SceneManager.RegisterScene("Game", Game);
     }
 }
