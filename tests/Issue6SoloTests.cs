@@ -15,6 +15,7 @@ public class Issue6SoloTests : GameTest
     {
         UnityEngine.Random.InitState(6);
         BufferManager.SetVar(BufferManager.Vars.CurrentLevel, 1);
+        BufferManager.SetVar(BufferManager.Vars.TypeGame, 2);
         BufferManager.SetVar(BufferManager.Vars.WinStatus, null);
         Run("scene Game", "wait 1.5");
     }
