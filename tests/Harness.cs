@@ -17,6 +17,8 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "dig-game-tests-" + Environment.ProcessId));
         Simulation.Reset();
         PlayerPrefs.DeleteAll();
+        // A new process starts with an empty buffer.
+        ((System.Collections.IDictionary)typeof(BufferManager).GetField("buffer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
         Console.SetOut(output);
         if (boot) Host.Start();
     }
