@@ -24,8 +24,6 @@ namespace DG.Tweening
         }
 
         // ---- transform ----
-        private static Vector3 Lerp(Vector3 a, Vector3 b, float p) { return a + (b - a) * p; }
-
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         {
             return new Tweener(t, duration, () =>
@@ -33,7 +31,7 @@ namespace DG.Tweening
                 Vector3 a = t.position;
                 return p =>
                 {
-                    Vector3 v = Lerp(a, endValue, p);
+                    Vector3 v = Vector3.LerpUnclamped(a, endValue, p);
                     t.position = snapping ? new Vector3(MathF.Round(v.x), MathF.Round(v.y), MathF.Round(v.z)) : v;
                 };
             });
@@ -41,12 +39,12 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration)
         {
-            return new Tweener(t, duration, () => { Vector3 a = t.localPosition; return p => t.localPosition = Lerp(a, endValue, p); });
+            return new Tweener(t, duration, () => { Vector3 a = t.localPosition; return p => t.localPosition = Vector3.LerpUnclamped(a, endValue, p); });
         }
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
         {
-            return new Tweener(t, duration, () => { Vector3 a = t.localScale; return p => t.localScale = Lerp(a, endValue, p); });
+            return new Tweener(t, duration, () => { Vector3 a = t.localScale; return p => t.localScale = Vector3.LerpUnclamped(a, endValue, p); });
         }
 
         public static Tweener DOScale(this Transform t, float endValue, float duration)
@@ -101,7 +99,7 @@ namespace DG.Tweening
                 int i = 1;
                 while (i < points.Length - 1 && lengths[i] < at) i++;
                 float seg = lengths[i] - lengths[i - 1];
-                set(seg <= 0 ? points[i] : Lerp(points[i - 1], points[i], (at - lengths[i - 1]) / seg));
+                set(seg <= 0 ? points[i] : Vector3.LerpUnclamped(points[i - 1], points[i], (at - lengths[i - 1]) / seg));
             };
         }
 

@@ -269,24 +269,18 @@ namespace UnityEngine
         internal void Finish() { progress = 1; isDone = true; completed?.Invoke(this); }
     }
 
-    internal struct Box
-    {
-        public float xMin, yMin, xMax, yMax;
-        public bool Overlaps(Box o) { return xMin < o.xMax && o.xMin < xMax && yMin < o.yMax && o.yMin < yMax; }
-    }
-
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
         internal virtual Vector2 Size { get { return Vector2.one; } }
-        internal Box WorldBox()
+        internal Rect WorldBox()
         {
             var s = transform.lossyScale;
             var p = transform.position;
             float cx = p.x + offset.x * s.x, cy = p.y + offset.y * s.y;
             float hx = Math.Abs(Size.x * s.x) / 2, hy = Math.Abs(Size.y * s.y) / 2;
-            return new Box { xMin = cx - hx, xMax = cx + hx, yMin = cy - hy, yMax = cy + hy };
+            return new Rect(cx - hx, cy - hy, 2 * hx, 2 * hy);
         }
     }
 
