@@ -43,14 +43,16 @@ namespace UnityEngine
             inFrame = true;
             try
             {
-                foreach (var c in Live())
+                // Components added later in the frame are not started, so they wait for the next frame anyway.
+                var live = Live();
+                foreach (var c in live)
                     if (!c.started && Ready(c)) { c.started = true; Send(c, "Start"); }
-                if (Time.timeScale > 0) Broadcast("FixedUpdate");
+                if (Time.timeScale > 0) Broadcast(live, "FixedUpdate");
                 Triggers();
                 RunInvokes();
-                Broadcast("Update");
+                Broadcast(live, "Update");
                 RunCoroutines(false);
-                Broadcast("LateUpdate");
+                Broadcast(live, "LateUpdate");
                 RunCoroutines(true);
                 Input.EndFrame();
                 foreach (var d in pendingDestroy.Where(p => p.Value <= Time.time).ToList())
@@ -85,9 +87,9 @@ namespace UnityEngine
         {
             return c && c.awoken && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
         }
-        static void Broadcast(string message)
+        static void Broadcast(List<Component> live, string message)
         {
-            foreach (var c in Live())
+            foreach (var c in live)
                 if (c.started && Methods(c.GetType(), message).Length > 0 && Ready(c)) Send(c, message);
         }
 
