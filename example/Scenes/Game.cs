@@ -96,19 +96,8 @@ public static partial class Scenes
 
     static Image Off(string name, GameObject parent) { return Kit.Ui(name, parent).Add<Image>(i => i.enabled = false); }
 
-    static ParticleSystem Particles(string name, GameObject parent, bool loop = false)
-    {
-        return Kit.Obj(name, parent).Add<ParticleSystem>(p => { p.duration = 1; p.startLifetime = 1; p.loop = loop; });
-    }
-
     /// <summary>A 7x7 shape with `width` cells in the middle row from the centre.</summary>
-    static ArrayLayout Layout(int width)
-    {
-        var map = new ArrayLayout();
-        for (int i = 0; i < 7; i++) map.rows[i].row = new bool[7];
-        for (int j = 0; j < width; j++) map.rows[3].row[3 + j] = true;
-        return map;
-    }
+    static ArrayLayout Layout(int width) { return Shape(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Range(3, width))); }
 
     static GameObject Treasure<T>(string name, GameObject prefabs, int width) where T : TreasureController
     {

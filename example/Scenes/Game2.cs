@@ -43,20 +43,11 @@ public static partial class Scenes
         hc.ShovelMark = Kit.Skeleton("ShovelMark", hole.gameObject);
         hc.Hole = Kit.Ui("Hole", hole.gameObject).Add<Image>(i => i.enabled = false);
         hc.HoleWithTreasure = Kit.Ui("HoleWithTreasure", hole.gameObject).Add<Image>(i => i.enabled = false);
-        ParticleSystem Particles(string name, GameObject parent, bool loop) =>
-            Kit.Obj(name, parent).Add<ParticleSystem>(s => { s.loop = loop; s.duration = s.startLifetime = 1; });
         hc.Shiny = Particles("Shiny", hole.gameObject, true);
         hc.ParticleDig = Particles("ParticleDig", hole.gameObject, false);
         hc.SandWind = Particles("SandWind", hole.gameObject, false);
         builder.HolePrefab = hole.gameObject;
 
-        ArrayLayout Shape(params int[] cols)
-        {
-            var map = new ArrayLayout();
-            for (int i = 0; i < 7; i++) map.rows[i].row = new bool[7];
-            foreach (var c in cols) map.rows[3].row[c] = true;
-            return map;
-        }
         TreasureController2 Treasure(string name, TreasureController2.MyType type, params int[] cols)
         {
             var t = Kit.Obj(name, p).Add<TreasureController2>(x => { x._Type = type; x.Map = Shape(cols); });

@@ -92,15 +92,6 @@ public static partial class Scenes
         gc.Dice = dice.gameObject;
     }
 
-    /// <summary>A 7x7 shape with the given cells of the centre row (column indexes).</summary>
-    static ArrayLayout Shape(params int[] columns)
-    {
-        var map = new ArrayLayout();
-        for (int i = 0; i < 7; i++) map.rows[i].row = new bool[7];
-        foreach (var c in columns) map.rows[3].row[c] = true;
-        return map;
-    }
-
     static GameObject Treasure3(string name, GameObject prefabs, TreasureController3.MyType type, bool bigHole, params int[] cells)
     {
         var t = Kit.Obj(name, prefabs).Add<TreasureController3>(c => { c._Type = type; c.Map = Shape(cells); });
