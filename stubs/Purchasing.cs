@@ -72,7 +72,7 @@ namespace UnityEngine.Purchasing
         static UnityPurchasing() { Simulation.OnReset += () => approved = false; }
 
         /// <summary>Test hook: the next InitiatePurchase is paid (one-shot).</summary>
-        public static void ApproveNextPurchase() => approved = true;
+        internal static void ApproveNextPurchase() => approved = true;
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
