@@ -22,9 +22,8 @@ public class CanvasBlocker : MonoBehaviour, IPointerClickHandler {
 
     void OnDisable()
     {
-        // Disabling also reports true.
         if (OnCanvasLocked != null)
-            OnCanvasLocked(true);
+            OnCanvasLocked(false);
     }
 
     void Action()

@@ -31,8 +31,8 @@ public class Crabs : MonoBehaviour, InterferePerson
         float dist = 0f;
         for (int i = 0; i < pos.Length - 1; i++)
         {
-            // Squared lengths are summed. At Speed 15, a step of length 3 adds 9 / 15 = 0.6 s.
-            dist += (pos[i] - pos[i + 1]).sqrMagnitude;
+            // Lengths are summed. At Speed 15, a step of length 3 adds 3 / 15 = 0.2 s.
+            dist += (pos[i] - pos[i + 1]).magnitude;
         }
         float dt = dist / Speed;
         transform.localPosition = pos[0];

@@ -67,6 +67,7 @@ public class DjiController3 : MonoBehaviour
 
     public void StandUp()
     {
+        Animator.state.SetAnimation(0, "StandUp", false);
         Animator.state.AddAnimation(0, "Idle1", false, 0);
     }
 

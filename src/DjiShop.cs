@@ -27,7 +27,7 @@ public class DjiShop : MonoBehaviour {
         }
         // The next random idle is queued 0.2 s before the current one ends, so there is no gap and
         // no more than two entries pile up.
-        if (Animator.state.GetCurrent(0) == null || Animator.state.Tracks.Count < 2)
+        if (Animator.state.GetCurrent(0) == null || Animator.state.GetCurrent(0).Next == null)
         {
             Animator.state.AddAnimation(0, "Idle" + UnityEngine.Random.Range(1, 6), false, -0.2f);
         }

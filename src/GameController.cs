@@ -195,7 +195,7 @@ public class GameController : MonoBehaviour {
     {
         IsExcavate = false;
         CancelInvoke("SayHintsHP8_11");
-        if (CheckGameOver())
+        if (CheckGameOver() || digTreasure == CountTreasure)
             return;
         SayHintsHP12();
 		// The wave starts 5 s after digging ends, only when treasure is still left.

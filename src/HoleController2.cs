@@ -217,6 +217,7 @@ public class HoleController2 : MonoBehaviour
         }
 
         isMarked = false;
+        isDiged = false;
 
         if (Treasure)
         {

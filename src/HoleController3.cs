@@ -237,6 +237,7 @@ public class HoleController3 : MonoBehaviour
             this.FadeAndOf(HoleWithTreasure);
         }
         this.isMarked = false;
+        this.isDiged = false;
         // The shared treasure forgets every dug cell, so its whole shape must be dug again.
         if (this.Treasure)
         {

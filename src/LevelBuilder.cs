@@ -55,7 +55,7 @@ public class LevelBuilder : MonoBehaviour {
 					HoleController adjHole = board.Find(x => x.Index == hole.Index + ind);
 					// Skipping holes already swamped or queued gives each hole one Swamp call and
 					// lets the loop end.
-					if (adjHole != null && !allHoles.Contains(adjHole) && !addedHoles.Contains(adjHole))
+					if (adjHole != null && !allHoles.Contains(adjHole) && !checkHoles.Contains(adjHole) && !addedHoles.Contains(adjHole))
 					{
 						NeedCheck++;
 						addedHoles.Add(adjHole);

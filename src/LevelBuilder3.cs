@@ -104,7 +104,7 @@ public class LevelBuilder3 : MonoBehaviour
                     Index index = array2[i];
                     // Offsets past the grid edge find nothing and are skipped.
                     HoleController3 holeController2 = this.board.Find((HoleController3 x) => x.Index == current2.Index + index);
-                    if (holeController2 != null && !list.Contains(holeController2) && !list3.Contains(holeController2))
+                    if (holeController2 != null && !list.Contains(holeController2) && !list2.Contains(holeController2) && !list3.Contains(holeController2))
                     {
                         num3++;
                         list3.Add(holeController2);

@@ -30,16 +30,23 @@ public class LevelGenerator : MonoBehaviour {
 	private List<Node> board;
 
 	/// <summary>
-	/// Refuses the placement when a cell is off the board, disabled or already holding a treasure.
+	/// Refuses the placement when a cell is off the board, disabled or already holding a treasure,
+	/// and then clears the cells this call already took.
 	/// </summary>
 	public bool TakePlaceTreasure(Index offset, List<Index> mas, GameObject tr)
 	{
+		List<Node> holes = new List<Node>();
 		foreach (var item in mas)
 		{
 			Node node = board.Find(x => x.Index == item + offset);
 			if (node == null || node.tr != null || !node.Enble)
+			{
+				foreach (var h in holes)
+					h.tr = null;
 				return false;
+			}
 			node.tr = tr;
+			holes.Add(node);
 		}
 		return true;
 	}
@@ -62,13 +69,14 @@ public class LevelGenerator : MonoBehaviour {
 		{
 			Node node = board.Find(x => x.Index == item + offset);
 
-			// Clears UnderStone on the cells this call already marked, so a refused stone doesn't
-			// block them.
+			// Clears UnderStone and the stone on the cells this call already marked, so a refused
+			// stone doesn't block them.
 			if (node == null || node.UnderStone || !node.Enble)
 			{
 				foreach (var h in holes)
 				{
 					h.UnderStone = false;
+					h.st.Remove(st.gameObject);
 				}
 
 				return false;

@@ -59,7 +59,7 @@ public class ObtavelPushService : MonoBehaviour
 			if (SceneSystem () && setscene) {
 				show_news = true;
 				Debug.Log ("ObtavelPushService: have to show news");
-			} else {
+			} else if (! SceneSystem ()) {
 				// Only reached when at least one scene object is assigned. The main scene is
 				// hidden while the news is shown.
 				PNMainScene.SetActive (!setscene);

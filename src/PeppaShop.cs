@@ -39,7 +39,7 @@ public class PeppaShop : MonoBehaviour {
             Animator.skeleton.SetSkin(skin);
         }
         // The next random idle is queued 0.2 s early to keep the track continuous.
-        if (Animator.state.GetCurrent(0) == null || Animator.state.Tracks.Count <2)
+        if (Animator.state.GetCurrent(0) == null || Animator.state.GetCurrent(0).Next == null)
         {
             Animator.state.AddAnimation(0, "Idle" + UnityEngine.Random.Range(1, 7), false, -0.2f);
         }

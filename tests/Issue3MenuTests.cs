@@ -87,8 +87,13 @@ public class Issue3MenuTests : GameTest
         Assert.True(Shown(Panel) && Shown("Canvas/SettingsPanel/Blocker"));
         Run("click Canvas/Settings", "wait 1");
         Assert.False(Shown(Panel));
+        bool? locked = null;
+        CanvasBlocker.Callback seen = l => locked = l;
+        CanvasBlocker.OnCanvasLocked += seen;
         Run("click Canvas/Settings", "wait 1", "click Canvas/SettingsPanel/Blocker", "wait 1");
+        CanvasBlocker.OnCanvasLocked -= seen;
         Assert.False(Shown(Panel) || Shown("Canvas/SettingsPanel/Blocker"));
+        Assert.False(locked);
         Run("scene Map", "wait 1", "key Escape", "wait 1");
         Assert.True(Shown(Panel));
         Run("key Escape", "wait 1");

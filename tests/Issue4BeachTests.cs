@@ -172,6 +172,8 @@ public class Issue4BeachTests : GameTest
     public void TheSandWaveReachesEachRingOnceAtPointFourSecondSteps()
     {
         Play(1);
+        Hole(0).PiratMark();
+        Hole(0).Dig(true);
         Assert.Equal(3.6f, GC.Builder.StartWaveSwamp(Hole(0).transform.position), 3);
         bool[] Sand(params int[] ids) => ids.Select(i => Hole(i).SandWind.isPlaying).ToArray();
         Run("wait 0.45");
@@ -180,5 +182,19 @@ public class Issue4BeachTests : GameTest
         Assert.Equal(new[] { true, true, true, false, false }, Sand(1, 4, 5, 2, 10));
         Run("wait 0.4");
         Assert.Equal(new[] { true, true, true, false }, Sand(2, 8, 10, 3));
+        Run("wait 3");
+        Hole(0).PiratMark();
+        Assert.True(Hole(0).IsMarked);
+    }
+
+    [Fact]
+    public void TheCrabWalksAtItsSpeed()
+    {
+        Play(9);
+        var crab = Object.FindObjectOfType<Crabs>().transform;
+        Run("wait 0.4");
+        var at = crab.localPosition;
+        Run("wait 0.1");
+        Assert.Equal(crab.GetComponent<Crabs>().Speed * 0.1f, Vector3.Distance(at, crab.localPosition), 1);
     }
 }

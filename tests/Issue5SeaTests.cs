@@ -113,6 +113,13 @@ public class Issue5SeaTests : GameTest
         plain.PiratMark();
         plain.Dig(true);
         Assert.True(plain.Hole.enabled && !plain.IsMarked && !plain.CanMark);
+        // From the corner of the 3 x 5 board the wave has 5 rings.
+        var sand = plain.SandWind;
+        Assert.Equal(sand.duration + sand.startLifetime + 2f, GC.Builder.StartWaveSwamp(plain.transform.position), 3);
+        Run("wait 2.5");
+        plain.PiratMark();
+        plain.Dig(true);
+        Assert.True(plain.Hole.enabled);
 
         var stone = Cell(0);
         var stoneObj = stone.Stone;

@@ -71,6 +71,9 @@ public class Issue6SoloTests : GameTest
         Assert.Null(stone._Animator.LastTrigger);
         Round(18, (1, 4), (3, 4), (2, 5));
         Assert.Equal("Fly", stone._Animator.LastTrigger);
+        // From a corner of the 4 x 8 board the wave has 8 rings.
+        var sand = Hole(0, 0).SandWind;
+        Assert.Equal(sand.duration + sand.startLifetime + 3.2f, GC.Builder.StartWaveSwamp(Hole(0, 0).transform.position), 3);
     }
 
     void Round(float wait, params (int, int)[] cells)

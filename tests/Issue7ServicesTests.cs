@@ -89,6 +89,7 @@ public class Issue7ServicesTests : GameTest
         Host.Start();
         var push = ObtavelPushService.Instance;
         Assert.True(push.AreNewsAvailable());
+        push.PSShowNews(false);
         Assert.Equal("Title", push.pstitle);
         for (int i = 0; i < 200 && icon == null; i++) { Simulation.Step(); Thread.Sleep(10); }
         ObtavelPushService.OnDataUpdated -= updated;

@@ -56,7 +56,7 @@ public static partial class Scenes
             Treasure<DiamondShovelBonus>("DiamondShovelBonus", prefabs, 1) };
 
         var crab = Kit.Skeleton("Crab", prefabs);
-        crab.gameObject.Add<Crabs>(c => { c.Animator = crab; c.MaxPosX = 350; c.MaxPosY = 150; c.Speed = 100000; });
+        crab.gameObject.Add<Crabs>(c => { c.Animator = crab; c.MaxPosX = 350; c.MaxPosY = 150; c.Speed = 300; });
         var tortoise = Kit.Skeleton("Tortoise", prefabs, 9);
         tortoise.gameObject.Add<Tortoise>(t => { t.Animator = tortoise; t.MaxPosY = 200; });
         foreach (var go in new[] { crab.gameObject, tortoise.gameObject })

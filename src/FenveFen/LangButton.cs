@@ -38,7 +38,7 @@ namespace FenveFen
                 // Children are destroyed in reverse so the indices stay valid.
                 for (int i = toggles_parrent.childCount - 1; i >= 0; i--)
                 {
-                    Destroy(toggles_parrent.GetChild(i).gameObject);
+                    DestroyImmediate(toggles_parrent.GetChild(i).gameObject);
                 }
 
                 ToggleGroup group = toggles_parrent.GetComponent<ToggleGroup>();

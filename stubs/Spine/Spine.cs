@@ -20,6 +20,8 @@ namespace Spine
         /// <summary>For a queued entry: the previous entry's TrackTime at which it starts.</summary>
         public float Delay;
         internal TrackEntry next;
+        /// <summary>The entry queued after this one, or null.</summary>
+        public TrackEntry Next => next;
     }
 
     public class AnimationState
