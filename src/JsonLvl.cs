@@ -14,8 +14,8 @@ public class JsonLvl{
         return data;
     }
         
-	public static void WriteLevel (object obj, int lvl, bool gameplay2) {
-        JsonData jd = JsonMapper.ToJson(obj);
+	public static void WriteLevel (object data, int lvl, bool gameplay2) {
+        JsonData jd = JsonMapper.ToJson(data);
         
         //path
 		if (!gameplay2){

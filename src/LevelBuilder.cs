@@ -30,17 +30,17 @@ public class LevelBuilder : MonoBehaviour {
 		List<HoleController> checkHoles = new List<HoleController>();
 		List<HoleController> addedHoles = new List<HoleController>();
 		float min = float.MaxValue;
-		HoleController temp = null;
+		HoleController nearest = null;
 		foreach (var item in board)
 		{
 			float dis = Vector3.Distance(item.transform.position, pos);
 			if (min > dis)
 			{
 				min = dis;
-				temp = item;
+				nearest = item;
 			}
 		}
-		checkHoles.Add(temp);
+		checkHoles.Add(nearest);
 		int NeedCheck = 0;
 		float delay = 0;
 		float waveDelay = 0.4f;
@@ -92,9 +92,9 @@ public class LevelBuilder : MonoBehaviour {
             int i = forward ? 0 : SizeField.y - 1;
             while (forward? i < SizeField.y : i >= 0)
             {
-                HoleController temp = board.Find(x => x.Index == new Index(y, i));
-                if (temp != null && temp.gameObject.activeInHierarchy && !temp.IsCover)
-                    res.Add(temp.transform.position);
+                HoleController hole = board.Find(x => x.Index == new Index(y, i));
+                if (hole != null && hole.gameObject.activeInHierarchy && !hole.IsCover)
+                    res.Add(hole.transform.position);
                 
                 if(forward) //++
 					i++;
@@ -219,21 +219,21 @@ public class LevelBuilder : MonoBehaviour {
 
 		// Active orthogonal neighbours not already linked become hint holes, and NeedDig counts
 		// them. A one-cell stone in the open gets 4; in a corner it gets 2.
-		int a = 0;
+		int hintCount = 0;
 		foreach (var item in mas)
 		{
 			foreach (var ch in check)
 			{
-				HoleController temp = board.Find(x => x.Index == item + ch + offset);
-				if (temp != null && temp.gameObject.activeInHierarchy && !temp.Stone.Contains(st))
+				HoleController neighbor = board.Find(x => x.Index == item + ch + offset);
+				if (neighbor != null && neighbor.gameObject.activeInHierarchy && !neighbor.Stone.Contains(st))
 				{
-					temp.Stone.Add(st);
-					st.HoleForHints.Add(temp);
-					a++;
+					neighbor.Stone.Add(st);
+					st.HoleForHints.Add(neighbor);
+					hintCount++;
 				}
 			}
 		}
-		st.NeedDig = a;
+		st.NeedDig = hintCount;
 	}
 
 }

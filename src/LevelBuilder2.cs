@@ -76,13 +76,13 @@ public class LevelBuilder2 : MonoBehaviour
         nextWave.Add(start);
 
         int countNeighborsThatNotPassed = 0;
-        float z = 0;
+        float wave = 0;
         float delay = 0.4f;
-        float maxDeply = 0;
+        float delayDuration = 0;
 
         while (true)
         {
-            z++;
+            wave++;
             foreach (var item in nextWave)
             {
                 foreach (var ind in indexes)
@@ -100,9 +100,9 @@ public class LevelBuilder2 : MonoBehaviour
 
             foreach (var item in nextWave)
             {
-                // Every ring waits delay longer than the one before: with delay 0.4, ring z starts
-                // at 0.4·z s.
-                maxDeply = item.Swamp(delay * z);
+                // Every ring waits delay longer than the one before: with delay 0.4, ring n starts
+                // at 0.4·n s.
+                delayDuration = item.Swamp(delay * wave);
             }
 
             passed.AddRange(nextWave);
@@ -113,7 +113,7 @@ public class LevelBuilder2 : MonoBehaviour
             // returned value is the sand effect's length plus that ring's delay, which is roughly
             // when the whole wave ends.
             if (countNeighborsThatNotPassed == 0)
-                return maxDeply + delay * z;
+                return delayDuration + delay * wave;
             countNeighborsThatNotPassed = 0;
         }
     }
@@ -241,8 +241,8 @@ public class LevelBuilder2 : MonoBehaviour
         {
             foreach (var item in ld.interfere)
             {
-                GameObject dis = Instantiate(GC.PrefabsInterfere[(int)item]);
-                dis.transform.SetParent(transform);
+                GameObject go = Instantiate(GC.PrefabsInterfere[(int)item]);
+                go.transform.SetParent(transform);
             }
         }
 

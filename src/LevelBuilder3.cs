@@ -28,15 +28,15 @@ public class LevelBuilder3 : MonoBehaviour
 
     public List<HoleController3> GetCanMarkHole()
     {
-        List<HoleController3> list = new List<HoleController3>();
+        List<HoleController3> result = new List<HoleController3>();
         foreach (HoleController3 current in this.board)
         {
             if (current.CanMark)
             {
-                list.Add(current);
+                result.Add(current);
             }
         }
-        return list;
+        return result;
     }
 
     /// <summary>
@@ -44,15 +44,15 @@ public class LevelBuilder3 : MonoBehaviour
     /// </summary>
     public int CanDigHole()
     {
-        int num = 0;
+        int result = 0;
         foreach (HoleController3 current in this.board)
         {
             if (current.CanMarkSometime)
             {
-                num++;
+                result++;
             }
         }
-        return num;
+        return result;
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ public class LevelBuilder3 : MonoBehaviour
     /// </summary>
     public float StartWaveSwamp(Vector3 pos)
     {
-        Index[] array = new Index[]
+        Index[] indexes = new Index[]
         {
             new Index(0, 1),
             new Index(1, 1),
@@ -73,73 +73,72 @@ public class LevelBuilder3 : MonoBehaviour
             new Index(-1, 0),
             new Index(-1, 1)
         };
-        List<HoleController3> list = new List<HoleController3>();
-        List<HoleController3> list2 = new List<HoleController3>();
-        List<HoleController3> list3 = new List<HoleController3>();
-        // This is float.MaxValue, so the first cell always wins the first comparison.
-        float num = 3.40282347E+38f;
-        HoleController3 holeController = null;
+        List<HoleController3> passed = new List<HoleController3>();
+        List<HoleController3> nextWave = new List<HoleController3>();
+        List<HoleController3> newNextWave = new List<HoleController3>();
+        // The first cell always wins the first comparison.
+        float dist = float.MaxValue;
+        HoleController3 start = null;
         foreach (HoleController3 current in this.board)
         {
-            float num2 = Vector3.Distance(current.transform.position, pos);
-            if (num > num2)
+            float di = Vector3.Distance(current.transform.position, pos);
+            if (dist > di)
             {
-                num = num2;
-                holeController = current;
+                dist = di;
+                start = current;
             }
         }
-        list2.Add(holeController);
-        int num3 = 0;
-        float num4 = 0f;
-        float num5 = 0.4f;
-        float num6 = 0f;
+        nextWave.Add(start);
+        int countNeighborsThatNotPassed = 0;
+        float wave = 0f;
+        float delay = 0.4f;
+        float delayDuration = 0f;
         for (;;)
         {
-            num4 += 1f;
-            foreach (HoleController3 current2 in list2)
+            wave += 1f;
+            foreach (HoleController3 current in nextWave)
             {
-                Index[] array2 = array;
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < indexes.Length; i++)
                 {
-                    Index index = array2[i];
+                    Index index = indexes[i];
                     // Offsets past the grid edge find nothing and are skipped.
-                    HoleController3 holeController2 = this.board.Find((HoleController3 x) => x.Index == current2.Index + index);
-                    if (holeController2 != null && !list.Contains(holeController2) && !list2.Contains(holeController2) && !list3.Contains(holeController2))
+                    HoleController3 neighbor = this.board.Find((HoleController3 x) => x.Index == current.Index + index);
+                    if (neighbor != null && !passed.Contains(neighbor) && !nextWave.Contains(neighbor) && !newNextWave.Contains(neighbor))
                     {
-                        num3++;
-                        list3.Add(holeController2);
+                        countNeighborsThatNotPassed++;
+                        newNextWave.Add(neighbor);
                     }
                 }
             }
-            foreach (HoleController3 current3 in list2)
+            foreach (HoleController3 current in nextWave)
             {
-                num6 = current3.Swamp(num5 * num4);
+                delayDuration = current.Swamp(delay * wave);
             }
-            list.AddRange(list2);
-            list2 = list3;
-            list3 = new List<HoleController3>();
+            passed.AddRange(nextWave);
+            nextWave = newNextWave;
+            newNextWave = new List<HoleController3>();
             // The loop stops once a ring adds no new cells, so the ring scheduled just above is
             // the last.
-            if (num3 == 0)
+            if (countNeighborsThatNotPassed == 0)
             {
                 break;
             }
-            num3 = 0;
+            countNeighborsThatNotPassed = 0;
         }
-        return num6 + num5 * num4;
+        return delayDuration + delay * wave;
     }
 
     public List<HoleController3> GetCanDigHoles()
     {
-        List<HoleController3> list = new List<HoleController3>();
+        List<HoleController3> result = new List<HoleController3>();
         foreach (HoleController3 current in this.board)
         {
-            if (!(current == null) && current.gameObject.activeInHierarchy && !current.IsCover && current.IsMarked)
+            if (current != null && current.gameObject.activeInHierarchy && !current.IsCover && current.IsMarked)
             {
-                list.Add(current);
+                result.Add(current);
             }
         }
-        return list;
+        return result;
     }
 
     /// <summary>
@@ -148,34 +147,34 @@ public class LevelBuilder3 : MonoBehaviour
     /// </summary>
     public List<Vector3> PathDji(Vector3 posFrom)
     {
-        List<Vector3> list = new List<Vector3>();
+        List<Vector3> all = new List<Vector3>();
         foreach (HoleController3 current in this.board)
         {
-            if (!(current == null) && current.gameObject.activeInHierarchy && !current.IsCover && current.IsMarked)
+            if (current != null && current.gameObject.activeInHierarchy && !current.IsCover && current.IsMarked)
             {
-                list.Add(current.transform.position);
+                all.Add(current.transform.position);
             }
         }
-        List<Vector3> list2 = new List<Vector3>();
-        Vector3 vector = posFrom;
-        int count = list.Count;
+        List<Vector3> result = new List<Vector3>();
+        Vector3 prev = posFrom;
+        int count = all.Count;
         for (int i = 0; i < count; i++)
         {
-            Vector3 vector2 = list[0];
-            float num = Vector3.Distance(vector, list[0]);
-            for (int j = 0; j < list.Count; j++)
+            Vector3 pos = all[0];
+            float d = Vector3.Distance(prev, all[0]);
+            for (int j = 0; j < all.Count; j++)
             {
-                if (num > Vector3.Distance(vector, list[j]))
+                if (d > Vector3.Distance(prev, all[j]))
                 {
-                    vector2 = list[j];
-                    num = Vector3.Distance(vector, list[j]);
+                    pos = all[j];
+                    d = Vector3.Distance(prev, all[j]);
                 }
             }
-            list2.Add(vector2);
-            vector = vector2;
-            list.Remove(vector2);
+            result.Add(pos);
+            prev = pos;
+            all.Remove(pos);
         }
-        return list2;
+        return result;
     }
 
     private void Generate()
@@ -188,15 +187,15 @@ public class LevelBuilder3 : MonoBehaviour
         {
             for (int j = 0; j < this.SizeField.y; j++)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.HolePrefab);
-                gameObject.transform.SetParent(base.transform);
-                RectTransform component = gameObject.GetComponent<RectTransform>();
-                HoleController3 component2 = gameObject.GetComponent<HoleController3>();
-                component2.Index = new Index(i, j);
-                component2.lvl = this;
-                this.board.Add(component2);
-                component.anchoredPosition = anchoredPosition;
-                component.localScale = Vector3.one;
+                GameObject hole = UnityEngine.Object.Instantiate<GameObject>(this.HolePrefab);
+                hole.transform.SetParent(base.transform);
+                RectTransform tr = hole.GetComponent<RectTransform>();
+                HoleController3 hl = hole.GetComponent<HoleController3>();
+                hl.Index = new Index(i, j);
+                hl.lvl = this;
+                this.board.Add(hl);
+                tr.anchoredPosition = anchoredPosition;
+                tr.localScale = Vector3.one;
                 anchoredPosition = new Vector2(anchoredPosition.x + this.Offset, anchoredPosition.y);
             }
             // The Vector3 converts implicitly to Vector2, dropping z.
@@ -223,8 +222,7 @@ public class LevelBuilder3 : MonoBehaviour
             GC.Peppa.SayHP4();
         }
         this.Generate();
-        NodeData[] node = lvlData.node;
-        foreach (NodeData nodeData in node)
+        foreach (NodeData nodeData in lvlData.node)
         {
             // Every node Index must lie inside SizeField. Otherwise Find returns null and the next
             // access throws.
@@ -234,38 +232,37 @@ public class LevelBuilder3 : MonoBehaviour
                 holeController.gameObject.SetActive(false);
             }
         }
-        foreach (NodeData nodeData2 in lvlData.node)
+        foreach (NodeData nodeData in lvlData.node)
         {
-            HoleController3 holeController2 = this.board.Find((HoleController3 x) => x.Index == nodeData2.Index);
-            if (nodeData2.Enable)
+            HoleController3 holeController = this.board.Find((HoleController3 x) => x.Index == nodeData.Index);
+            if (nodeData.Enable)
             {
-                if (nodeData2.HasTreasure)
+                if (nodeData.HasTreasure)
                 {
-                    holeController2.SetTreasure((int)nodeData2.typeTreasure, (int)nodeData2.rotationTreasure);
+                    holeController.SetTreasure((int)nodeData.typeTreasure, (int)nodeData.rotationTreasure);
                     // Coins add 1 to CountTreasure, bonus shovels add nothing, and other treasures
                     // add 2.
-                    if (nodeData2.typeTreasure == TypeTreasure.Coin)
+                    if (nodeData.typeTreasure == TypeTreasure.Coin)
                     {
                         this.GC.CountTreasure++;
                     }
-                    else if (nodeData2.typeTreasure != TypeTreasure.BonusShovel)
+                    else if (nodeData.typeTreasure != TypeTreasure.BonusShovel)
                     {
                         this.GC.CountTreasure += 2;
                     }
                 }
-                if (nodeData2.HasStone)
+                if (nodeData.HasStone)
                 {
-                    holeController2.SetStone((int)nodeData2.typeStone, (int)nodeData2.rotationStone);
+                    holeController.SetStone((int)nodeData.typeStone, (int)nodeData.rotationStone);
                 }
             }
         }
         if (lvlData.interfere != null)
         {
-            InterfereType[] interfere = lvlData.interfere;
-            foreach (InterfereType index in interfere)
+            foreach (InterfereType item in lvlData.interfere)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.GC.PrefabsInterfere[(int)index]);
-                gameObject.transform.SetParent(base.transform);
+                GameObject go = UnityEngine.Object.Instantiate<GameObject>(this.GC.PrefabsInterfere[(int)item]);
+                go.transform.SetParent(base.transform);
             }
         }
         if (lvlData.hasBoard)

@@ -86,10 +86,7 @@ public class LevelGenerator : MonoBehaviour {
             node.UnderStone = true;
 			holes.Add(node);
 		}
-		int a = 0;
-
-
-		st.NeedDig = a;
+		st.NeedDig = 0;
 
 		return true;
 	}

@@ -39,9 +39,9 @@ public class Node : MonoBehaviour
             {
                 return false;
             }
-            foreach (GameObject cpl in st)
+            foreach (GameObject stone in st)
             {
-                if (cpl != null)
+                if (stone != null)
                 {
                     return true;
                 }
@@ -70,9 +70,9 @@ public class Node : MonoBehaviour
 
         if (st != null)
         {
-            foreach (GameObject paladin in st)
+            foreach (GameObject stone in st)
             {
-                if (paladin != null)
+                if (stone != null)
                 {
                     Enble = true;
                     return;
@@ -98,27 +98,27 @@ public class Node : MonoBehaviour
     {
         if (type != 0)
         {
-            var mu = Instantiate(lvl.GC.PrefabTreasure[type]).GetComponent<TreasureController>();
-            mu.transform.GetChild(0).gameObject.SetActive(true);
-            mu.transform.SetParent(transform);
+            var treasure = Instantiate(lvl.GC.PrefabTreasure[type]).GetComponent<TreasureController>();
+            treasure.transform.GetChild(0).gameObject.SetActive(true);
+            treasure.transform.SetParent(transform);
 
             for (int i = 0; i < rotation; i++)
             {
-                mu.RotateClockwise();
+                treasure.RotateClockwise();
             }
-            List<Index> _in = mu.GetSelectedIndex();
+            List<Index> selectedIndex = treasure.GetSelectedIndex();
             // If the level rejects the footprint, the instance is destroyed and HasTreasure is
             // reset, but rotationTreasure and typeTreasure keep the requested values.
-            bool tut = lvl.TakePlaceTreasure(Index, _in, mu.gameObject);
-            mu.transform.position = transform.position;
+            bool placed = lvl.TakePlaceTreasure(Index, selectedIndex, treasure.gameObject);
+            treasure.transform.position = transform.position;
             rotationTreasure = (Rotation)rotation;
             typeTreasure = (TypeTreasure)type;
             HasTreasure = true;
-            if (!tut)
+            if (!placed)
             {
                 // DestroyImmediate removes the object before this method returns, whereas Destroy
                 // would wait until the end of the frame.
-                DestroyImmediate(mu.gameObject);
+                DestroyImmediate(treasure.gameObject);
                 HasTreasure = false;
             }
         }
@@ -127,23 +127,23 @@ public class Node : MonoBehaviour
     {
         if (type != 0)
         {
-            var mu = Instantiate(lvl.GC.PrefabStone[type]).GetComponent<StoneController>();
-            mu.transform.SetParent(transform);
+            var stone = Instantiate(lvl.GC.PrefabStone[type]).GetComponent<StoneController>();
+            stone.transform.SetParent(transform);
 
             for (int i = 0; i < rotation; i++)
             {
-                mu.RotateClockwise();
+                stone.RotateClockwise();
             }
-            // This local hides the st field, so the node's stone list is not filled here.
-            List<Index> st = mu.GetSelectedIndex();
-            bool tut = lvl.TakePlaceStone(Index, st, mu);
-            mu.transform.position = transform.position;
+            // The node's stone list st is not filled here.
+            List<Index> selectedIndex = stone.GetSelectedIndex();
+            bool placed = lvl.TakePlaceStone(Index, selectedIndex, stone);
+            stone.transform.position = transform.position;
             rotationStone = (Rotation)rotation;
             typeStone = (TypeStone)type;
             HasStone = true;
-            if (!tut)
+            if (!placed)
             {
-                DestroyImmediate(mu.gameObject);
+                DestroyImmediate(stone.gameObject);
                 HasStone = false;
             }
         }
