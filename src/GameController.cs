@@ -117,8 +117,8 @@ public class GameController : MonoBehaviour {
             BufferManager.SetVar(BufferManager.Vars.WinStatus, 1);
             // GetFloat returns 0 for a level with no record, so 0 means "no best yet" and any
             // score replaces it.
-            var value = PlayerPrefs.GetFloat("bestMove" + (int)BufferManager.GetVar(BufferManager.Vars.CurrentLevel));
-            if (score < value || value == 0)
+            var bestMove = PlayerPrefs.GetFloat("bestMove" + (int)BufferManager.GetVar(BufferManager.Vars.CurrentLevel));
+            if (score < bestMove || bestMove == 0)
                 PlayerPrefs.SetFloat("bestMove" + (int)BufferManager.GetVar(BufferManager.Vars.CurrentLevel), score);
             // Unlocks the next level without ever lowering an already higher value.
             if (PlayerPrefs.GetInt("openLvl") < (int)BufferManager.GetVar(BufferManager.Vars.CurrentLevel) + 1)

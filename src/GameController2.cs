@@ -116,16 +116,16 @@ public class GameController2 : MonoBehaviour
     {
         while (true)
         {
-            bool f = false;
+            bool anyActive = false;
             foreach (var item in flyToSlot)
             {
                 if (item.IsActive())
                 {
-                    f = true;
+                    anyActive = true;
                     break;
                 }
             }
-            if (!f)
+            if (!anyActive)
             {
                 break;
             }
@@ -227,8 +227,8 @@ public class GameController2 : MonoBehaviour
             {
                 Invoke(nameof(SayHintsHP5), timeInvokeHints5);
                 GameObject dice = Instantiate(Dice);
-                var d = dice.GetComponent<Dice>();
-                d.Cast(true);
+                var diceCast = dice.GetComponent<Dice>();
+                diceCast.Cast(true);
             });
         });
     }
@@ -252,9 +252,9 @@ public class GameController2 : MonoBehaviour
         var pers = GameObject.FindGameObjectsWithTag("DisturbPerson");
         foreach (var item in pers)
         {
-            var pr = item.GetComponent<InterferePerson>();
-            if (pr != null)
-                pr.Stay();
+            var interferePerson = item.GetComponent<InterferePerson>();
+            if (interferePerson != null)
+                interferePerson.Stay();
         }
     }
 
@@ -294,9 +294,9 @@ public class GameController2 : MonoBehaviour
         var pers = GameObject.FindGameObjectsWithTag("DisturbPerson");
         foreach (var item in pers)
         {
-            var pr = item.GetComponent<InterferePerson>();
-            if (pr != null)
-                pr.ContinueMove();
+            var interferePerson = item.GetComponent<InterferePerson>();
+            if (interferePerson != null)
+                interferePerson.ContinueMove();
         }
     }
 
@@ -310,8 +310,8 @@ public class GameController2 : MonoBehaviour
             Invoke(nameof(SayHintsHP5), timeInvokeHints5);
         });
         GameObject dice = Instantiate(Dice);
-        var d = dice.GetComponent<Dice>();
-        d.Cast(true);
+        var diceCast = dice.GetComponent<Dice>();
+        diceCast.Cast(true);
     }
 
     internal void DugUpCoin(bool isDjiDig)

@@ -85,7 +85,7 @@ public class GameController3 : MonoBehaviour
         else
         {
             CancelInvoke("SayHintsHP6");
-            Invoke("SayHintsHP6", 4f);
+            Invoke("SayHintsHP6", timeInvokeHints6);
         }
         CancelInvoke("SayHintsHP5");
     }
@@ -103,18 +103,18 @@ public class GameController3 : MonoBehaviour
     {
         while (true)
         {
-            bool f = false;
+            bool anyActive = false;
             // Waits until every registered flight tween is finished, so scores are final before
             // the game-over check.
             foreach (var item in flyToSlot)
             {
                 if (item.IsActive())
                 {
-                    f = true;
+                    anyActive = true;
                     break;
                 }
             }
-            if (!f) break;
+            if (!anyActive) break;
             yield return null;
         }
     }
@@ -125,8 +125,8 @@ public class GameController3 : MonoBehaviour
         // to be set in the same mass units that treasures and coins add.
         if (digTreasureDji + digTreasurePirate == CountTreasure)
         {
-            var mM = moves;
-            BufferManager.SetVar(BufferManager.Vars.Scores, mM);
+            var scores = moves;
+            BufferManager.SetVar(BufferManager.Vars.Scores, scores);
             var result = 0;
             if (digTreasureDji > digTreasurePirate)
             {
@@ -139,8 +139,8 @@ public class GameController3 : MonoBehaviour
             BufferManager.SetVar(BufferManager.Vars.WinStatus, result);
             float bestMove = PlayerPrefs.GetFloat("bestMove" + BufferManager.GetVar(BufferManager.Vars.CurrentLevel));
             // A stored best of 0 means no record, so the first finish always saves.
-            if (mM < bestMove || bestMove == 0)
-                PlayerPrefs.SetFloat("bestMove" + BufferManager.GetVar(BufferManager.Vars.CurrentLevel), mM);
+            if (scores < bestMove || bestMove == 0)
+                PlayerPrefs.SetFloat("bestMove" + BufferManager.GetVar(BufferManager.Vars.CurrentLevel), scores);
 
             // The next level opens only on a player win and only if it is not open already.
             if (PlayerPrefs.GetInt("openLvl") < ((int)BufferManager.GetVar(BufferManager.Vars.CurrentLevel)) + 1 && digTreasureDji > digTreasurePirate)
@@ -246,9 +246,9 @@ public class GameController3 : MonoBehaviour
 
 
         var interferePersons = GameObject.FindGameObjectsWithTag("DisturbPerson");
-        foreach (var t in interferePersons)
+        foreach (var person in interferePersons)
         {
-            var pers = t.GetComponent<InterferePerson>();
+            var pers = person.GetComponent<InterferePerson>();
             if (pers != null)
             {
                 pers.Stay();
@@ -286,9 +286,9 @@ public class GameController3 : MonoBehaviour
 
         FinishSwamp();
         var moveInterfere = GameObject.FindGameObjectsWithTag("DisturbPerson");
-        foreach (var t in moveInterfere)
+        foreach (var person in moveInterfere)
         {
-            var pers = t.GetComponent<InterferePerson>();
+            var pers = person.GetComponent<InterferePerson>();
             if (pers != null)
             {
                 pers.ContinueMove();

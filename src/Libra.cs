@@ -14,16 +14,16 @@ public class Libra : MonoBehaviour
     /// </summary>
     pos prevPos;
 
-    public void Set(Vector2 mas)
+    public void Set(Vector2 mass)
     {
 
         pos currentPos = pos.Balance;
 
-        if (mas.x > mas.y)
+        if (mass.x > mass.y)
         {
             currentPos = pos.Left;
         }
-        if (mas.x < mas.y)
+        if (mass.x < mass.y)
         {
             currentPos = pos.Right;
         }
@@ -38,8 +38,8 @@ public class Libra : MonoBehaviour
                 _Animator.state.AddAnimation(0, "RightDown", false, 0.1f);
                 // TypeGame 2 sends the hint to GameController2 and any other value to
                 // GameController3, so the controller for that mode has to exist.
-                var t = (int)BufferManager.GetVar(BufferManager.Vars.TypeGame);
-                if (t == 2)
+                var typeGame = (int)BufferManager.GetVar(BufferManager.Vars.TypeGame);
+                if (typeGame == 2)
                 {
                     GameController2.instance.SayLibraHP();
                 }else
@@ -50,8 +50,8 @@ public class Libra : MonoBehaviour
             if (currentPos == pos.Right)
             {
                 _Animator.state.AddAnimation(0, "LeftDown", false, 0.1f);
-                var t = (int)BufferManager.GetVar(BufferManager.Vars.TypeGame);
-                if (t == 2)
+                var typeGame = (int)BufferManager.GetVar(BufferManager.Vars.TypeGame);
+                if (typeGame == 2)
                 {
                     GameController2.instance.SayLibraPR();
                 }
@@ -76,8 +76,8 @@ public class Libra : MonoBehaviour
             {
                 _Animator.state.AddAnimation(0, "RightUp", false, 0.1f);
                 _Animator.state.AddAnimation(0, "LeftDown", false, 0.1f);
-                var t = (int)BufferManager.GetVar(BufferManager.Vars.TypeGame);
-                if (t == 2)
+                var typeGame = (int)BufferManager.GetVar(BufferManager.Vars.TypeGame);
+                if (typeGame == 2)
                 {
                     GameController2.instance.SayLibraPR();
                 }
@@ -103,8 +103,8 @@ public class Libra : MonoBehaviour
             {
                 _Animator.state.AddAnimation(0, "LeftUp", false, 0.1f);
                 _Animator.state.AddAnimation(0, "RightDown", false, 0.1f);
-                var t = (int)BufferManager.GetVar(BufferManager.Vars.TypeGame);
-                if (t == 2)
+                var typeGame = (int)BufferManager.GetVar(BufferManager.Vars.TypeGame);
+                if (typeGame == 2)
                 {
                     GameController2.instance.SayLibraHP();
                 }
