@@ -24,7 +24,7 @@ public class HoleController : MonoBehaviour
 
     private bool isMarked;
     private int countInterfereOnMe;
-    private Sequence s;
+    private Sequence fadeSequence;
     private bool extractedTreasure, covered;
     public bool IsCover { get { return covered; } }
 
@@ -172,14 +172,14 @@ public class HoleController : MonoBehaviour
     {
         Color c = img.color;
         c.a = 0;
-        s = DOTween.Sequence();
-        s.Insert(0, img.DOColor(c, 1f).OnComplete(() =>
+        fadeSequence = DOTween.Sequence();
+        fadeSequence.Insert(0, img.DOColor(c, 1f).OnComplete(() =>
         {
             img.enabled = false;
             c.a = 1f;
             img.color = c;
         }));
-        s.AppendInterval(1.5f);
+        fadeSequence.AppendInterval(1.5f);
 
     }
 
@@ -189,13 +189,13 @@ public class HoleController : MonoBehaviour
         {
             // Type 0 means no treasure. The rotations run before GetSelectedIndex, so the claimed
             // cells match the turned shape.
-            TreasureController tr = Instantiate(lvl.GC.PrefabTreasure[type]).GetComponent<TreasureController>();
-            tr.transform.SetParent(transform);
+            TreasureController treasure = Instantiate(lvl.GC.PrefabTreasure[type]).GetComponent<TreasureController>();
+            treasure.transform.SetParent(transform);
             for (int i = 0; i < rotation; ++i)
-                tr.RotateClockwise();
-            var mas = tr.GetSelectedIndex();
-            lvl.TakePlaceTreasure(Index, mas, tr);
-            tr.transform.localPosition = Vector3.zero;
+                treasure.RotateClockwise();
+            var selectedIndex = treasure.GetSelectedIndex();
+            lvl.TakePlaceTreasure(Index, selectedIndex, treasure);
+            treasure.transform.localPosition = Vector3.zero;
         }
     }
 
@@ -203,15 +203,15 @@ public class HoleController : MonoBehaviour
     {
         if (type != 0)
         {
-            StoneController st = Instantiate(lvl.GC.PrefabStone[type]).GetComponent<StoneController>();
+            StoneController stone = Instantiate(lvl.GC.PrefabStone[type]).GetComponent<StoneController>();
             // Stones hang on the board rather than the hole. They sit at z -0.0125 over the hole's
             // position.
-            st.transform.SetParent(transform.parent);
+            stone.transform.SetParent(transform.parent);
             for (int i = 0; i < rotation; ++i)
-                st.RotateClockwise();
-            var mas = st.GetSelectedIndex();
-            lvl.TakePlaceStone(Index, mas, st);
-            st.transform.position = new Vector3(transform.position.x, transform.position.y, -0.0125f);
+                stone.RotateClockwise();
+            var selectedIndex = stone.GetSelectedIndex();
+            lvl.TakePlaceStone(Index, selectedIndex, stone);
+            stone.transform.position = new Vector3(transform.position.x, transform.position.y, -0.0125f);
         }
     }
 

@@ -26,7 +26,7 @@ public class HoleController2 : MonoBehaviour
 
     int countInterfereOnMe = 0;
 
-    Sequence s;
+    Sequence fadeSequence;
 	
     public bool CanMark
     {
@@ -246,35 +246,35 @@ public class HoleController2 : MonoBehaviour
         // Type 0 means no object, so nothing is created.
         if (type != 0)
         {
-            GameObject g = Instantiate(lvl.GC.PrefabTreasure[type]);
-            TreasureController2 t = g.GetComponent<TreasureController2>();
-            t.transform.SetParent(transform);
+            GameObject treasureObject = Instantiate(lvl.GC.PrefabTreasure[type]);
+            TreasureController2 treasure = treasureObject.GetComponent<TreasureController2>();
+            treasure.transform.SetParent(transform);
             for (int i = 0; i < rotation; i++)
             {
-                t.RotateClockwise();
+                treasure.RotateClockwise();
             }
-            List<Index> mas = t.GetSelectedIndex();
-            lvl.TakePlaceTreasure(Index, mas, t);
-            t.transform.localPosition = Vector3.zero;
+            List<Index> selectedIndex = treasure.GetSelectedIndex();
+            lvl.TakePlaceTreasure(Index, selectedIndex, treasure);
+            treasure.transform.localPosition = Vector3.zero;
         }
     }
     public void SetStone(int type, int rotation)
     {
         if (type != 0)
         {
-            GameObject g = Instantiate(lvl.GC.PrefabStone[type]);
-            StoneController2 t = g.GetComponent<StoneController2>();
+            GameObject stoneObject = Instantiate(lvl.GC.PrefabStone[type]);
+            StoneController2 stone = stoneObject.GetComponent<StoneController2>();
             // A stone is parented to the board and not to the hole, and is placed slightly forward
             // in z so it is drawn over the holes it covers.
-            t.transform.SetParent(transform.parent);
+            stone.transform.SetParent(transform.parent);
             for (int i = 0; i < rotation; i++)
             {
-                t.RotateClockwise();
+                stone.RotateClockwise();
             }
 
-            List<Index> mas = t.GetSelectedIndex();
-            lvl.TakePlaceStone(Index, mas, t);
-            t.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, -0.0125f);
+            List<Index> selectedIndex = stone.GetSelectedIndex();
+            lvl.TakePlaceStone(Index, selectedIndex, stone);
+            stone.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, -0.0125f);
         }
     }
 

@@ -43,7 +43,7 @@ public class HoleController3 : MonoBehaviour
 
     private int countInterfereOnMe;
 
-    private Sequence s;
+    private Sequence fadeSequence;
 
     private bool extractedTreasure;
 
@@ -279,17 +279,17 @@ public class HoleController3 : MonoBehaviour
         // Type 0 means no treasure. Other values index PrefabTreasure.
         if (type != 0)
         {
-            TreasureController3 component = UnityEngine.Object.Instantiate<GameObject>(this.lvl.GC.PrefabTreasure[type]).GetComponent<TreasureController3>();
-            component.transform.SetParent(base.transform);
+            TreasureController3 treasure = UnityEngine.Object.Instantiate<GameObject>(this.lvl.GC.PrefabTreasure[type]).GetComponent<TreasureController3>();
+            treasure.transform.SetParent(base.transform);
             for (int i = 0; i < rotation; i++)
             {
-                component.RotateClockwise();
+                treasure.RotateClockwise();
             }
-            List<Index> selectedIndex = component.GetSelectedIndex();
+            List<Index> selectedIndex = treasure.GetSelectedIndex();
             // Registers the treasure on every cell of its rotated shape, offset from this cell's
             // Index.
-            this.lvl.TakePlaceTreasure(this.Index, selectedIndex, component);
-            component.transform.localPosition = Vector3.zero;
+            this.lvl.TakePlaceTreasure(this.Index, selectedIndex, treasure);
+            treasure.transform.localPosition = Vector3.zero;
         }
     }
 
@@ -297,15 +297,15 @@ public class HoleController3 : MonoBehaviour
     {
         if (type != 0)
         {
-            StoneController3 component = UnityEngine.Object.Instantiate<GameObject>(this.lvl.GC.PrefabStone[type]).GetComponent<StoneController3>();
-            component.transform.SetParent(this.AnimatedChild);
+            StoneController3 stone = UnityEngine.Object.Instantiate<GameObject>(this.lvl.GC.PrefabStone[type]).GetComponent<StoneController3>();
+            stone.transform.SetParent(this.AnimatedChild);
             for (int i = 0; i < rotation; i++)
             {
-                component.RotateClockwise();
+                stone.RotateClockwise();
             }
-            List<Index> selectedIndex = component.GetSelectedIndex();
-            this.lvl.TakePlaceStone(this.Index, selectedIndex, component);
-            component.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, -0.0125f);
+            List<Index> selectedIndex = stone.GetSelectedIndex();
+            this.lvl.TakePlaceStone(this.Index, selectedIndex, stone);
+            stone.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, -0.0125f);
         }
     }
 

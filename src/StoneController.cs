@@ -85,9 +85,9 @@ public class StoneController : MonoBehaviour {
 	}
 	void ExtractStone(bool playAnimFly = true)
 	{
-		foreach(HoleController holes in HoleUnderMe)
+		foreach(HoleController hole in HoleUnderMe)
 		{
-			holes.ExtractStone();
+			hole.ExtractStone();
 		}
 		Invoke("DestroyStone", 2f);
 		if(playAnimFly)

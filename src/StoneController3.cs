@@ -29,9 +29,9 @@ public class StoneController3 : MonoBehaviour
     public void ExtractStone(bool playAnimFly = true)
     {
         // Clears UnderStone on every covered cell. The object is destroyed 2 s later either way.
-        foreach (HoleController3 current in this.HoleUnderMe)
+        foreach (HoleController3 hole in this.HoleUnderMe)
         {
-            current.ExtractStone();
+            hole.ExtractStone();
         }
         base.Invoke("DestroyStone", 2f);
         if (playAnimFly)
@@ -60,7 +60,7 @@ public class StoneController3 : MonoBehaviour
 
     public List<Index> GetSelectedIndex()
     {
-        List<Index> list = new List<Index>();
+        List<Index> indexList = new List<Index>();
         for (int i = 0; i < this.Map.rows.Length; i++)
         {
             for (int j = 0; j < this.Map.rows[i].row.Length; j++)
@@ -69,30 +69,30 @@ public class StoneController3 : MonoBehaviour
                 {
                     // Offsets are relative to the centre: [3][3] gives (0,0) and [0][5] gives
                     // (-3,2).
-                    list.Add(new Index(i - 3, j - 3));
+                    indexList.Add(new Index(i - 3, j - 3));
                 }
             }
         }
-        return list;
+        return indexList;
     }
 
     public void RotateClockwise()
     {
-        // The new rows are length 7, so Map rows must not be longer. new[j][k] = old[last - k][j],
+        // The new rows are length 7, so Map rows must not be longer. new[i][j] = old[last - j][i],
         // and the transform turns -90 degrees to match.
-        ArrayLayout arrayLayout = new ArrayLayout();
-        for (int i = 0; i < arrayLayout.rows.Length; i++)
+        ArrayLayout rotated = new ArrayLayout();
+        for (int i = 0; i < rotated.rows.Length; i++)
         {
-            arrayLayout.rows[i].row = new bool[7];
+            rotated.rows[i].row = new bool[7];
         }
-        for (int j = 0; j < this.Map.rows.Length; j++)
+        for (int i = 0; i < this.Map.rows.Length; i++)
         {
-            for (int k = 0; k < this.Map.rows[j].row.Length; k++)
+            for (int j = 0; j < this.Map.rows[i].row.Length; j++)
             {
-                arrayLayout.rows[j].row[k] = this.Map.rows[this.Map.rows.Length - k - 1].row[j];
+                rotated.rows[i].row[j] = this.Map.rows[this.Map.rows.Length - j - 1].row[i];
             }
         }
-        this.Map = arrayLayout;
+        this.Map = rotated;
         base.transform.eulerAngles = new Vector3(0f, 0f, base.transform.eulerAngles.z - 90f);
     }
 }
