@@ -29,12 +29,12 @@ public class DjiController2 : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        var t = other.gameObject.GetComponent<HoleController>();
-        if (t)
-            t.Dig();
-        var k = other.gameObject.GetComponent<HoleController2>();
-        if (k)
-            k.Dig(true);
+        var holeController = other.gameObject.GetComponent<HoleController>();
+        if (holeController)
+            holeController.Dig();
+        var holeController2 = other.gameObject.GetComponent<HoleController2>();
+        if (holeController2)
+            holeController2.Dig(true);
     }
 
     public void FinishDig()

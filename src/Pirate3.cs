@@ -36,9 +36,9 @@ public class Pirate3 : MonoBehaviour
         });
         // Invoke by name, 3.9 s after the dice cast.
         base.Invoke("StartDig", 3.9f);
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(GameController3.instance.Dice);
-        Dice3 component = gameObject.GetComponent<Dice3>();
-        component.Cast(false);
+        GameObject cube = UnityEngine.Object.Instantiate<GameObject>(GameController3.instance.Dice);
+        Dice3 cubeCast = cube.GetComponent<Dice3>();
+        cubeCast.Cast(false);
         this.StandUp();
     }
 
@@ -64,12 +64,12 @@ public class Pirate3 : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        HoleController3 component = other.gameObject.GetComponent<HoleController3>();
-        if (component)
+        HoleController3 holeController = other.gameObject.GetComponent<HoleController3>();
+        if (holeController)
         {
             // The pirate digs by touching cells. Unmarked cells ignore the call, and false credits
             // finds to the pirate.
-            component.Dig(false);
+            holeController.Dig(false);
         }
     }
 

@@ -35,9 +35,9 @@ public class TreasureController : MonoBehaviour {
 	}
 	void DigUp()
 	{
-		foreach(HoleController holes in holes)
+		foreach(HoleController hole in holes)
 		{
-			holes.ExtractTreasure(BigHole == null);
+			hole.ExtractTreasure(BigHole == null);
 		}
 
 		transform.GetChild(0).gameObject.SetActive(true);

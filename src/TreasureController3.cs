@@ -59,11 +59,11 @@ public class TreasureController3 : MonoBehaviour
         {
             GameController3.instance.SayTreasurePR();
         }
-        foreach (HoleController3 current in this.holes)
+        foreach (HoleController3 hole in this.holes)
         {
             // Marks each cell as extracted, which stops re-marking and keeps its hole through sand
             // waves.
-            current.ExtractTreasure(this.BigHole == null);
+            hole.ExtractTreasure(this.BigHole == null);
         }
         base.transform.GetChild(0).gameObject.SetActive(true);
         switch (this._Type)
@@ -151,35 +151,35 @@ public class TreasureController3 : MonoBehaviour
 
     public List<Index> GetSelectedIndex()
     {
-        List<Index> list = new List<Index>();
+        List<Index> indexList = new List<Index>();
         for (int i = 0; i < this.Map.rows.Length; i++)
         {
             for (int j = 0; j < this.Map.rows[i].row.Length; j++)
             {
                 if (this.Map.rows[i].row[j])
                 {
-                    list.Add(new Index(i - 3, j - 3));
+                    indexList.Add(new Index(i - 3, j - 3));
                 }
             }
         }
-        return list;
+        return indexList;
     }
 
     public void RotateClockwise()
     {
-        ArrayLayout arrayLayout = new ArrayLayout();
-        for (int i = 0; i < arrayLayout.rows.Length; i++)
+        ArrayLayout rotated = new ArrayLayout();
+        for (int i = 0; i < rotated.rows.Length; i++)
         {
-            arrayLayout.rows[i].row = new bool[7];
+            rotated.rows[i].row = new bool[7];
         }
-        for (int j = 0; j < this.Map.rows.Length; j++)
+        for (int i = 0; i < this.Map.rows.Length; i++)
         {
-            for (int k = 0; k < this.Map.rows[j].row.Length; k++)
+            for (int j = 0; j < this.Map.rows[i].row.Length; j++)
             {
-                arrayLayout.rows[j].row[k] = this.Map.rows[this.Map.rows.Length - k - 1].row[j];
+                rotated.rows[i].row[j] = this.Map.rows[this.Map.rows.Length - j - 1].row[i];
             }
         }
-        this.Map = arrayLayout;
+        this.Map = rotated;
         base.transform.eulerAngles = new Vector3(0f, 0f, base.transform.eulerAngles.z - 90f);
     }
 
