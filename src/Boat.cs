@@ -28,7 +28,7 @@ public class Boat : MonoBehaviour
         int open = PlayerPrefs.GetInt("openLvl");
         var boatStay = LevelParent.FindChild(boatOnLvl.ToString());
         transform.position = boatStay.transform.position;
-        somePos = boatStay.localPosition;
+        boatStayLocalPos = boatStay.localPosition;
         // A newer level is unlocked: fireworks go off over the previous chest and the boat sails
         // to the new one.
         if (open > boatOnLvl)
@@ -91,6 +91,6 @@ public class Boat : MonoBehaviour
             line.transform.rotation = Quaternion.FromToRotation(Vector3.right, to - from);
         }
     }
-    Vector3 somePos;
+    Vector3 boatStayLocalPos;
     int someCounter;
 }

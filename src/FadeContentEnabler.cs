@@ -38,11 +38,11 @@ public class FadeContentEnabler : MonoBehaviour
         }
     }
 
-    void EnableChildren(bool param)
+    void EnableChildren(bool active)
     {
         for (int i = 0; i < children.Length; i++)
         {
-            children[i].SetActive(param);
+            children[i].SetActive(active);
         }
     }
 }

@@ -11,24 +11,24 @@ public static class PNGetScreen{
 	private static string cameraName = "GUI Camera";
 
 	public static Vector3 ScreenToWorldPoint(Vector3 point){
-		Camera cmp = Camera.main;
+		Camera cam = Camera.main;
 		// If several cameras share the name, the last one in allCameras is used.
 		for (int idx = 0; idx < Camera.allCamerasCount; idx++) {
 			if (Camera.allCameras [idx].name == cameraName) {
-				cmp = Camera.allCameras [idx];
+				cam = Camera.allCameras [idx];
 			}
 		}
-		return cmp.ScreenToWorldPoint (point);
+		return cam.ScreenToWorldPoint (point);
 	}
 
 	public static Vector2 WorldToScreenPoint(Vector3 point){
-		Camera cmp = Camera.main;
+		Camera cam = Camera.main;
 		for (int idx = 0; idx < Camera.allCamerasCount; idx++) {
 			if (Camera.allCameras [idx].name == cameraName) {
-				cmp = Camera.allCameras [idx];
+				cam = Camera.allCameras [idx];
 			}
 		}
-		return cmp.WorldToScreenPoint (point);
+		return cam.WorldToScreenPoint (point);
 	}
 
 	public static float left{

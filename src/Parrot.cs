@@ -42,19 +42,19 @@ public class Parrot : MonoBehaviour
         Animator.state.SetAnimation(0, "FlyStart", false);
         Animator.state.AddAnimation(0, "FlyCycle", true, 0);
         
-        Vector3[] vector3s = new Vector3[Path.Length + 1];
+        Vector3[] waypoints = new Vector3[Path.Length + 1];
         for (int i = 0; i < Path.Length; i++)
         {
-             vector3s[i] = Path[i].position;
+             waypoints[i] = Path[i].position;
         }
         // The path ends at the parrot's current position, so the flight returns to where it
         // started.
-        vector3s[vector3s.Length - 1] = transform.position;
+        waypoints[waypoints.Length - 1] = transform.position;
 
 
         // Six-second Catmull-Rom flight. FlyEnd replaces the looping FlyCycle only when the tween
         // completes.
-        transform.DOPath(vector3s, 6, PathType.CatmullRom, PathMode.TopDown2D, 10).SetEase(Ease.OutQuint).OnComplete(delegate { Animator.state.SetAnimation(0, "FlyEnd", false); });
+        transform.DOPath(waypoints, 6, PathType.CatmullRom, PathMode.TopDown2D, 10).SetEase(Ease.OutQuint).OnComplete(delegate { Animator.state.SetAnimation(0, "FlyEnd", false); });
 
 
         // Returned before the tween moves the parrot, so this is both the start and the end point.

@@ -159,7 +159,7 @@ public class PeppaGame : MonoBehaviour {
 		});
 	}
 
-	public void SayHP37(System.Action m)
+	public void SayHP37(System.Action callback)
 	{
 		AudioController.PlayHints("hp - 37", lenghAudio =>
 		{
@@ -167,7 +167,7 @@ public class PeppaGame : MonoBehaviour {
 			Invoke("StopSay", lenghAudio);
 			DOVirtual.DelayedCall(lenghAudio,()=>
 			{
-				m();
+				callback();
 			});
 		});
 	}

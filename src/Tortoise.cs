@@ -26,8 +26,8 @@ public class Tortoise : MonoBehaviour, InterferePerson {
 	{
 		Animator.state.SetAnimation(0, "Walk", true);
 		transform.localPosition = new Vector3(StartLocalPosX, Random.Range(-MaxPosY, MaxPosY));
-		Vector3 V = new Vector3(-StartLocalPosX, transform.localPosition.y);
-		moveTween = transform.DOLocalMove(V, TimeCrosField).SetEase(Ease.Linear).OnComplete(()=>
+		Vector3 target = new Vector3(-StartLocalPosX, transform.localPosition.y);
+		moveTween = transform.DOLocalMove(target, TimeCrosField).SetEase(Ease.Linear).OnComplete(()=>
 		{
 			Init();
 			
