@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue4BeachTests : GameTest
+public class BeachTests : GameTest
 {
     static GameController2 GC => GameController2.instance;
     static HoleController2 Hole(int i) => Host.Find("Board/" + i).GetComponent<HoleController2>();

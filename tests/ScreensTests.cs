@@ -1,11 +1,11 @@
-// Issue 3, the cut scene, the pirate's intro, GameOver and the shop, run through the host's scenes.
+// The cut scene, the pirate's intro, GameOver and the shop, run through the host's scenes.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue3ScreensTests : GameTest
+public class ScreensTests : GameTest
 {
-    public Issue3ScreensTests() { Run("wait 1"); }
+    public ScreensTests() { Run("wait 1"); }
 
     static GameObject Obj(string path) { return Host.Find(path, true); }
     static bool Shown(string path) { return Obj(path) != null && Obj(path).activeInHierarchy; }

@@ -1,11 +1,11 @@
-// Issue 8: the level editor (scene LevelEditor) loads, edits and saves a level.
+// The level editor (scene LevelEditor) loads, edits and saves a level.
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue8EditorTests : GameTest
+public class EditorTests : GameTest
 {
     const string G = "call Canvas/LevelGenerator LevelGenerator.";
 

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class Issue2StartTests : GameTest
+public class StartTests : GameTest
 {
     [Fact]
     public void BootOpensMainMenuPlaysMusicAndGreetsAfterTwoSeconds()

@@ -1,11 +1,11 @@
-// Issue 6: the solo game (scene Game, GameController) on level 1: two treasures, a coin beside the stone,
+// The solo game (scene Game, GameController) on level 1: two treasures, a coin beside the stone,
 // a shovel bonus, a diamond shovel bonus, the big board over row 0 and a tortoise. Holes are
 // Canvas/Board/(row * 8 + column); the stone is Canvas/Board/32. The tortoise is off the board at each Go.
 using DG.Tweening;
 using UnityEngine;
 using Xunit;
 
-public class Issue6SoloTests : GameTest
+public class SoloTests : GameTest
 {
     static GameController GC => GameController.instance;
 

@@ -1,11 +1,11 @@
-// Issue 5: the sea game (Game3) with cannons, from the host's commands to GameOver, and the rules it rests on.
+// The sea game (Game3) with cannons, from the host's commands to GameOver, and the rules it rests on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue5SeaTests : GameTest
+public class SeaTests : GameTest
 {
     static GameController3 GC => GameController3.instance;
     static HoleController3 Cell(int i) => Host.Find("Canvas/Builder/" + i).GetComponent<HoleController3>();

@@ -1,4 +1,4 @@
-// Issue 3, the menu part: Play, the map, choosing a level, settings, the quit menu, the hand hint and the
+// The menus: Play, the map, choosing a level, settings, the quit menu, the hand hint and the
 // loading overlay, with the rules they rest on (LevelButton states, AudioToggle, LangToggle).
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -8,13 +8,13 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue3MenuTests : GameTest
+public class MenuTests : GameTest
 {
     const string Panel = "Canvas/SettingsPanel/Pannel", Levels = "Canvas/Scroll/Content/Levels/";
 
-    public Issue3MenuTests()
+    public MenuTests()
     {
-        // Scenes of other issues: here only the switch to them counts.
+        // Scenes tested elsewhere: here only the switch to them counts.
         foreach (var name in new[] { "StartAnimCut", "PirateSwamp", "Game2", "Game3", "Shop" })
             if (!SceneManager.HasScene(name)) SceneManager.RegisterScene(name, () => { });
         Run("wait 3");

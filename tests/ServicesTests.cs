@@ -5,9 +5,9 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-public class Issue7ServicesTests : GameTest
+public class ServicesTests : GameTest
 {
-    public Issue7ServicesTests() : base(false) { }
+    public ServicesTests() : base(false) { }
 
     [Fact]
     public void AdRemovalIsRefusedUnpaidAndDisablesAdsOnlyWhenApproved()
